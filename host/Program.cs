@@ -1,0 +1,55 @@
+// The host: registers the scene builders, starts on the splash and runs frames on typed commands.
+using System;
+using System.Globalization;
+using UnityEngine;
+
+public static class Program
+{
+	const string usage = "usage: touch X Y | release | tilt X Y Z | wait S | show";
+
+	public static void Main ()
+	{
+		Register ();
+		Engine.Start ("Loading");
+		string line;
+		while ((line = Console.ReadLine ()) != null)
+			Command (line);
+	}
+
+	// Every level the scripts load, under its name.
+	public static void Register ()
+	{
+		Engine.RegisterLevel ("Loading", MenuScenes.Loading);
+		Engine.RegisterLevel ("MainMenuScene", MenuScenes.MainMenu);
+		Engine.RegisterLevel ("PugilStick", PugilStickScene.Build);
+		Engine.RegisterLevel ("ObstacleCourse", ObstacleCourseScene.Build);
+		Engine.RegisterLevel ("SpotJump", SpotJumpScene.Build);
+	}
+
+	// One typed command; X and Y of a touch count pixels from the screen's top-left.
+	public static void Command (string line)
+	{
+		string[] words = line.Split (' ', StringSplitOptions.RemoveEmptyEntries);
+		if (words.Length == 0)
+			return;
+		float[] n = new float [words.Length - 1];
+		for (int i = 0; i < n.Length; i++)
+			if (!float.TryParse (words[i + 1], NumberStyles.Float, CultureInfo.InvariantCulture, out n[i]))
+				words[0] = "";
+
+		if (words[0] == "touch" && n.Length == 2)
+			Input.Press (new Vector2 (n[0], Screen.height - n[1]));
+		else if (words[0] == "release" && n.Length == 0)
+			Input.ReleaseAll ();
+		else if (words[0] == "tilt" && n.Length == 3)
+			Input.acceleration = new Vector3 (n[0], n[1], n[2]);
+		else if (words[0] == "wait" && n.Length == 1)
+			for (int frames = (int) Math.Round (n[0] / Engine.frameTime); frames > 0; frames--)
+				Engine.RunFrame ();
+		else if (words[0] == "show" && n.Length == 0)
+			foreach (Drawn drawn in Engine.screen)
+				Engine.print ("  " + drawn);
+		else
+			Engine.print (usage);
+	}
+}

@@ -1,0 +1,37 @@
+// Plays the host's scenes with the typed commands a player would use, and keeps what they print.
+using System.Collections.Generic;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior (DisableTestParallelization = true)]
+
+public static class Play
+{
+	public static readonly List<string> printed = new List<string> ();
+
+	public static void Start (string level)
+	{
+		printed.Clear ();
+		Engine.print = printed.Add;
+		Program.Register ();
+		Engine.Start (level);
+	}
+
+	public static void Do (params string[] commands)
+	{
+		foreach (string command in commands)
+			Program.Command (command);
+	}
+
+	// A tap: the finger goes down and comes up a frame later.
+	public static void Tap (float x, float y)
+	{
+		Do ("touch " + x + " " + y, "wait 0.04", "release", "wait 0.04");
+	}
+
+	// What the last frame drew, a line each.
+	public static string Screen ()
+	{
+		return string.Join ("\n", Engine.screen);
+	}
+}
