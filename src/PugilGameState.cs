@@ -145,7 +145,7 @@ public class PugilGameState : MonoBehaviour
 	}
 	
 	// Turns hundredths of a second into a string like M:SS:CC
-	string TimeFormat (int time)
+	public static string TimeFormat (int time)
 	{
 		// Seperate the digits
 		int decimals = time % 100;
