@@ -249,12 +249,6 @@ public class Fighter : MonoBehaviour {
 		animationVariant = 1;
 
 		// Initialize button rectangles.
-		powerLeftButton.position = new Rect(attackLeftButton.position.x,
-		                                    attackLeftButton.position.y - attackButtonSize - powerButtonOffset,
-		                                    attackButtonSize, attackButtonSize);
-		powerRightButton.position = new Rect(attackRightButton.position.x,
-		                                     powerLeftButton.position.y,
-		                                     attackButtonSize, attackButtonSize);
 		allButtons		 = new Button[5] { attackLeftButton, attackRightButton, pushButton, powerLeftButton, powerRightButton };
 
 		// Calculate GUI positions
@@ -266,6 +260,12 @@ public class Fighter : MonoBehaviour {
 		attackRightButton.position = new Rect(Screen.width - buttonSize.x,
 		                                     Screen.height - 20 - buttonSize.y,
 		                                     buttonSize.x, buttonSize.y);
+		powerLeftButton.position = new Rect(attackLeftButton.position.x,
+		                                    attackLeftButton.position.y - attackButtonSize - powerButtonOffset,
+		                                    attackButtonSize, attackButtonSize);
+		powerRightButton.position = new Rect(attackRightButton.position.x,
+		                                     powerLeftButton.position.y,
+		                                     attackButtonSize, attackButtonSize);
 
 		// The push button takes this fraction of the screen width and height, centered along the
 		// bottom edge.
@@ -621,6 +621,8 @@ public class Fighter : MonoBehaviour {
 				                     uiTexture, ToUVRect(new Rect(208, 745, 192, 170)), 0, 0, 0, 0, alphaWhite);
 				Graphics.DrawTexture(pushButton.position,
 				                     uiTexture, ToUVRect(new Rect(0, 657, 440, 80)), 0, 0, 0, 0, alphaWhite);
+				powerLeftButton.OnGUI();
+				powerRightButton.OnGUI();
 			}
 		}
 		
