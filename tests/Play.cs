@@ -1,5 +1,7 @@
 // Plays the host's scenes with the typed commands a player would use, and keeps what they print.
 using System.Collections.Generic;
+using System.IO;
+using System.Runtime.InteropServices;
 using UnityEngine;
 using Xunit;
 
@@ -34,4 +36,27 @@ public static class Play
 	{
 		return string.Join ("\n", Engine.screen);
 	}
+
+	// Runs the commands and returns what the native bridge printed on the process's output meanwhile.
+	public static string Bridge (params string[] commands)
+	{
+		string path = Path.GetTempFileName ();
+		int saved = dup (1);
+		using (FileStream file = new FileStream (path, FileMode.Open, FileAccess.Write)) {
+			dup2 ((int) file.SafeFileHandle.DangerousGetHandle (), 1);
+			try {
+				Do (commands);
+			} finally {
+				dup2 (saved, 1);
+				close (saved);
+			}
+		}
+		string text = File.ReadAllText (path);
+		File.Delete (path);
+		return text;
+	}
+
+	[DllImport ("libc")] static extern int dup (int fd);
+	[DllImport ("libc")] static extern int dup2 (int fd, int to);
+	[DllImport ("libc")] static extern int close (int fd);
 }

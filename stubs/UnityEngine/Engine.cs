@@ -118,7 +118,9 @@ namespace UnityEngine
 		public Color color;
 		public override string ToString()
 		{
-			return string.Format("{0} at {1}{2}", what, position, color.a < 1 ? string.Format(" alpha {0:0.##}", color.a) : "");
+			bool whole = source.x == 0 && source.y == 0 && source.width == 1 && source.height == 1;
+			return string.Format("{0}{1} at {2}{3}", what, whole ? "" : " part " + source, position,
+				color.a < 1 ? string.Format(" alpha {0:0.##}", color.a) : "");
 		}
 	}
 
