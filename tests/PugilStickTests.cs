@@ -196,4 +196,115 @@ public class PugilStickTests
 		Assert.Equal (0, OpponentDots ());
 		Assert.Equal (100, Health (1));
 	}
+
+	static readonly FieldInfo healthMeter = typeof (Fighter).GetField ("healthMeter", BindingFlags.NonPublic | BindingFlags.Instance);
+
+	[Fact]
+	public void PauseStopsTheTimerTheFightersAndTheMessageUntilTheNextTouch ()
+	{
+		Play.Start ("PugilStick");
+		Passive ();
+		Play.Tap (480, 300);
+		Play.Do ("wait 1");
+		Play.Tap (480, 20);
+		Assert.Contains ("\"Paused\"", Play.Screen ());
+		Assert.DoesNotContain ("i2", Play.Screen ());
+		Play.Do ("wait 5");
+		// a second touch on the button resumes rather than pausing again
+		Play.Tap (480, 20);
+		Assert.StartsWith ("i2", Play.Screen ());
+		Play.Do ("wait 3");
+
+		Play.Do ("touch 100 550", "wait 0.1", "release", "wait 0.2");
+		Play.Tap (480, 20);
+		string frozen = Play.Screen ();
+		Assert.Contains ("\"Round 1\"", frozen);
+		Play.Do ("wait 5");
+		Assert.Equal (frozen, Play.Screen ());
+		Play.Tap (300, 300);
+		Play.Do ("wait 1");
+		Assert.Equal (98, Health (1));
+		Assert.Contains ("\"Round 1\"", Play.Screen ());
+		Assert.DoesNotContain ("\"Paused\"", Play.Screen ());
+		Play.Do ("wait 2");
+		Assert.DoesNotContain ("Round 1", Play.Screen ());
+	}
+
+	[Fact]
+	public void AFinishedComboShowsThePowerButtonsWhoseTouchHitsForTheComboAmountScaledBySides ()
+	{
+		Play.Start ("PugilStick");
+		Passive ();
+		Fight ();
+		Hit (100);
+		Hit (860);
+		Hit (100);
+		Assert.Contains ("[Triple Strike] at (0, 355, 80, 80)", Play.Screen ());
+		Assert.Contains ("[Triple Strike] at (764, 355, 80, 80)", Play.Screen ());
+		// the same combo again doubles it
+		Hit (860);
+		Hit (100);
+		Assert.Contains ("[Triple Strike x 2] at (0, 355, 80, 80)", Play.Screen ());
+		Assert.Equal (90, Health (1));
+		// both sticks level: a quarter of 10 x 2
+		Hit (40, 400);
+		Assert.Equal (85, Health (1));
+		Assert.DoesNotContain ("Triple Strike", Play.Screen ());
+	}
+
+	[Fact]
+	public void VictorySubmitsTheTimeShowsItInTheRecapAndBragsItOnce ()
+	{
+		Play.Start ("PugilStick");
+		PugilGameState game = GameObject.Find ("Game State").GetComponent<PugilGameState> ();
+		foreach (Fighter opponent in game.opponents)
+			opponent.aiCombos = new Fighter.AICombo [0];
+		Fight ();
+		for (int knockout = 0; knockout < 5; knockout++) {
+			healthMeter.SetValue (game.opponents[knockout / 3], 1);
+			Hit (100);
+			Play.Do ("wait 6.1");
+		}
+		healthMeter.SetValue (game.opponents[1], 1);
+		string submitted = Play.Bridge ("touch 100 550", "wait 0.1", "release", "wait 2");
+		System.Text.RegularExpressions.Match score = System.Text.RegularExpressions.Regex.Match (submitted, "^submitScore (\\d+) \"(.+)\" \"523324\"\n$");
+		Assert.True (score.Success, submitted);
+		string time = score.Groups[2].Value;
+		Assert.Equal (PugilGameState.TimeFormat (int.Parse (score.Groups[1].Value)), time);
+		Assert.Contains ("sound sound_victory", Play.printed);
+		Play.Do ("wait 5");
+		Assert.Contains ("\"Victory!\"", Play.Screen ());
+		Assert.Contains ("boxTexture", Play.Screen ());
+		Assert.Contains ("\"" + time + "\"", Play.Screen ());
+		Assert.DoesNotContain ("pauseTexture", Play.Screen ());
+
+		Assert.StartsWith ("submitToFacebook \"I just beat my opponent in " + time + " in ", Play.Bridge ("touch 480 420", "wait 0.1", "release", "wait 0.1"));
+		Assert.Equal ("", Play.Bridge ("touch 480 420", "wait 0.1", "release", "wait 0.1"));
+		Play.Tap (640, 420);
+		Assert.Equal ("MainMenuScene", Application.loadedLevelName);
+	}
+
+	[Fact]
+	public void DefeatShowsDefeatInTheRecapWhoseBragPostsNothingAndPlayAgainReloads ()
+	{
+		Play.Start ("PugilStick");
+		Foe.aiCombos = new Fighter.AICombo[] { new Fighter.AICombo {
+			actions = new Fighter.AIAction[] { new Fighter.AIAction { action = Fighter.Action.AttackLeft, holdButtonTime = 1.2f } },
+			weight = 1, dontPickIfOpponentIs = new Fighter.State [0] } };
+		Fight ();
+		Fighter player = GameObject.Find ("Player").GetComponent<Fighter> ();
+		for (int knockout = 1; knockout <= 3; knockout++) {
+			healthMeter.SetValue (player, 1);
+			Play.Do ("wait 3");
+			Assert.Equal (knockout, player.KnockedOutCount);
+			Play.Do ("wait 6");
+		}
+		Assert.Contains ("sound sound_defeat", Play.printed);
+		Assert.Contains ("\"Defeat!\"", Play.Screen ());
+		Assert.Contains ("\"Defeat\"", Play.Screen ());
+		Assert.Equal ("", Play.Bridge ("touch 480 420", "wait 0.1", "release", "wait 0.1"));
+		Play.Tap (320, 420);
+		Assert.Equal ("load PugilStick", Play.printed.FindLast (l => l.StartsWith ("load")));
+		Assert.Equal (2, Play.printed.FindAll (l => l == "load PugilStick").Count);
+	}
 }
