@@ -1,5 +1,6 @@
 // The host: registers the scene builders, starts on the splash and runs frames on typed commands.
 using System;
+using System.Collections.Generic;
 using System.Globalization;
 using UnityEngine;
 
@@ -47,9 +48,35 @@ public static class Program
 			for (int frames = (int) Math.Round (n[0] / Engine.frameTime); frames > 0; frames--)
 				Engine.RunFrame ();
 		else if (words[0] == "show" && n.Length == 0)
-			foreach (Drawn drawn in Engine.screen)
-				Engine.print ("  " + drawn);
+			Show ();
 		else
 			Engine.print (usage);
+	}
+
+	// The last frame's screen, then where each object with a running script stands, as a renderer
+	// would show it, with the clips it plays.
+	static void Show ()
+	{
+		foreach (Drawn drawn in Engine.screen)
+			Engine.print ("  " + drawn);
+		List<GameObject> shown = new List<GameObject> ();
+		foreach (MonoBehaviour script in UnityEngine.Object.FindObjectsOfType (typeof (MonoBehaviour))) {
+			GameObject o = script.gameObject;
+			if (!script.enabled || shown.Contains (o))
+				continue;
+			shown.Add (o);
+			string line = "  " + o.name + " at " + o.transform.position;
+			if (o.transform.eulerAngles != Vector3.zero)
+				line += " turned " + o.transform.eulerAngles;
+			if (o.transform.localScale != Vector3.one)
+				line += " scale " + o.transform.localScale;
+			List<string> playing = new List<string> ();
+			Animation animation = o.GetComponentInChildren<Animation> ();
+			if (animation != null)
+				foreach (AnimationState state in animation)
+					if (state.enabled && state.weight > 0)
+						playing.Add (state.name);
+			Engine.print (line + (playing.Count > 0 ? " playing " + string.Join (", ", playing) : ""));
+		}
 	}
 }

@@ -1,4 +1,5 @@
 // Stand-in for the engine: named animation states that play on game time; nothing is drawn.
+using System.Collections;
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -20,7 +21,7 @@ namespace UnityEngine
 	}
 
 	// A playing state's time grows by deltaTime x speed each frame; a Once state stops at its end.
-	public class Animation : Behaviour
+	public class Animation : Behaviour, IEnumerable
 	{
 		readonly List<AnimationState> states = new List<AnimationState>();
 		readonly List<AnimationState> queued = new List<AnimationState>();
@@ -31,6 +32,8 @@ namespace UnityEngine
 			get { return mode; }
 			set { mode = value; foreach (AnimationState s in states) s.wrapMode = value; }
 		}
+
+		public IEnumerator GetEnumerator() { return states.GetEnumerator(); }
 
 		// An unknown name gives null.
 		public AnimationState this[string name] { get { return states.Find(s => s.name == name); } }

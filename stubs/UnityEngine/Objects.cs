@@ -9,6 +9,15 @@ namespace UnityEngine
 		string objectName;
 		public virtual string name { get { return objectName; } set { objectName = value; } }
 		public override string ToString() { return name; }
+
+		// The scripts or components of that type on active objects, in the scene's order.
+		public static Object[] FindObjectsOfType(Type type)
+		{
+			List<Object> found = new List<Object>();
+			foreach (GameObject o in Engine.objects)
+				if (o.activeInHierarchy) found.AddRange(o.components.FindAll(type.IsInstanceOfType));
+			return found.ToArray();
+		}
 	}
 
 	public class GameObject : Object
