@@ -130,7 +130,7 @@ namespace UnityEngine
 		public static float fixedTime { get { return time; } }
 	}
 
-	public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
+	public enum TouchPhase { Began, Stationary, Ended }
 
 	public struct Touch
 	{
@@ -218,15 +218,13 @@ namespace UnityEngine
 	public class GUIStyle
 	{
 		public GUIStyleState normal = new GUIStyleState();
-		public int fontSize;
 		public GUIStyle() { }
-		public GUIStyle(GUIStyle other) { normal.textColor = other.normal.textColor; fontSize = other.fontSize; }
+		public GUIStyle(GUIStyle other) { normal.textColor = other.normal.textColor; }
 	}
 
 	public class GUIContent
 	{
 		public string text;
-		public GUIContent() { }
 		public GUIContent(string text) { this.text = text; }
 	}
 
