@@ -72,7 +72,10 @@ public class ObstacleCourseTests
 		Play.Do ("wait 0.5");
 		Assert.Equal (x, Runner.position.x);
 		Assert.True (Playing ("idle"));
-		Assert.Matches ("boxTexture at .*\n\"\\d+:\\d\\d\"", Play.Screen ());
+		string time = System.Text.RegularExpressions.Regex.Match (Play.Screen (), "boxTexture at .*\n\"(\\d+:\\d\\d)\"").Groups[1].Value;
+		Assert.NotEqual ("", time);
+		Assert.Equal ("submitToFacebook \"I just ran the obstacle course in " + time + "\"\n", Play.Bridge ("touch 480 420", "wait 0.1", "release", "wait 0.1"));
+		Assert.Equal ("", Play.Bridge ("touch 480 420", "wait 0.1", "release", "wait 0.1"));
 
 		// Play Again: back at the start, the countdown, then the hints again
 		Play.printed.Clear ();

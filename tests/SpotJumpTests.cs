@@ -53,6 +53,8 @@ public class SpotJumpTests
 		// the landing opens the recap with the distance
 		Play.Do ("wait 10");
 		string tilted = Distance ();
+		Assert.Equal ("submitToFacebook \"I just landed " + tilted.Trim ('"') + " from the spot\"\n", Play.Bridge ("touch 480 420", "wait 0.1", "release", "wait 0.1"));
+		Assert.Equal ("", Play.Bridge ("touch 480 420", "wait 0.1", "release", "wait 0.1"));
 
 		// play again: back at the start with the countdown; another tilt lands elsewhere
 		Play.Tap (300, 420);
