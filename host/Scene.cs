@@ -9,11 +9,8 @@ public static class Scene
 	public static GameObject Object (string name, Transform parent = null, string tag = null)
 	{
 		GameObject o = new GameObject (name);
-		if (parent != null) {
+		if (parent != null)
 			o.transform.parent = parent;
-			o.transform.localPosition = Vector3.zero;
-			o.transform.localRotation = Quaternion.identity;
-		}
 		if (tag != null)
 			o.tag = tag;
 		return o;

@@ -136,19 +136,15 @@ namespace UnityEngine
 		public Quaternion localRotation = Quaternion.identity;
 		public Vector3 localScale = Vector3.one;
 
-		// Setting the parent keeps the world position and rotation, as the engine does.
+		// The local position, rotation and scale stay: the object goes along with its new parent.
 		public Transform parent
 		{
 			get { return parentTransform; }
 			set
 			{
-				Vector3 p = position;
-				Quaternion r = rotation;
 				if (parentTransform != null) parentTransform.children.Remove(this);
 				parentTransform = value;
 				if (value != null) value.children.Add(this);
-				position = p;
-				rotation = r;
 			}
 		}
 
