@@ -533,8 +533,8 @@ public class LevelRandomizer : MonoBehaviour
 	
 	public void Rerandomize()
 	{
-		// The hints play again after every rerandomize.
-		if ((int)tState <= (int)TutorialState.Cleared) {
+		// The hints play again after each rerandomize until the tutorial has been cleared once.
+		if ((int)tState < (int)TutorialState.Cleared) {
 			tState = TutorialState.None;
 		}
 		

@@ -77,14 +77,16 @@ public class ObstacleCourseTests
 		Assert.Equal ("submitToFacebook \"I just ran the obstacle course in " + time + "\"\n", Play.Bridge ("touch 480 420", "wait 0.1", "release", "wait 0.1"));
 		Assert.Equal ("", Play.Bridge ("touch 480 420", "wait 0.1", "release", "wait 0.1"));
 
-		// Play Again: back at the start, the countdown, then the hints again
+		// Play Again: back at the start, the countdown, and no hint once the tutorial was cleared
 		Play.printed.Clear ();
 		Play.Tap (300, 420);
 		Assert.True (Controller.IsWaiting ());
 		Assert.Equal (0, Runner.position.x);
 		Assert.Equal ("sound sound_321", Play.printed.Single ());
 		Play.Do ("wait 4");
-		RunTo (26.1f);
-		Assert.Contains ("OCUI", Play.Screen ());
+		while (Runner.position.x <= 80) {
+			Play.Do ("wait 0.03");
+			Assert.DoesNotContain ("OCUI", Play.Screen ());
+		}
 	}
 }
