@@ -27,6 +27,7 @@ public class ObstacleCourseTests
 		Assert.True (Playing ("idle"));
 		Transform[] pieces = GameObject.Find ("Level").GetComponent<LevelRandomizer> ().pieceObjectsB;
 		float[] pieceX = pieces.Select (p => p.position.x).ToArray ();
+		float prop0X = GameObject.Find ("Prop0").transform.position.x;
 
 		// Go: it sets off and speeds up
 		Play.Do ("wait 0.5");
@@ -67,7 +68,7 @@ public class ObstacleCourseTests
 		while (!Controller.IsRecapped ())
 			Play.Do ("wait 0.03");
 		Assert.Contains (Enumerable.Range (0, pieces.Length), i => pieces[i].position.x > pieceX[i] && pieces[i].position.x > Runner.position.x);
-		Assert.True (GameObject.Find ("Prop0").transform.position.x > Runner.position.x);
+		Assert.True (GameObject.Find ("Prop0").transform.position.x > prop0X + 50);
 		x = Runner.position.x;
 		Play.Do ("wait 0.5");
 		Assert.Equal (x, Runner.position.x);
