@@ -54,7 +54,7 @@ public static class Program
 	}
 
 	// The last frame's screen, then where each object with a running script stands, as a renderer
-	// would show it, with the clips it plays.
+	// would show it (with its alpha while it fades), with the clips it plays.
 	static void Show ()
 	{
 		foreach (Drawn drawn in Engine.screen)
@@ -70,6 +70,8 @@ public static class Program
 				line += " turned " + o.transform.eulerAngles;
 			if (o.transform.localScale != Vector3.one)
 				line += " scale " + o.transform.localScale;
+			if (script.renderer != null && script.renderer.material.color.a < 1)
+				line += " alpha " + Math.Round (script.renderer.material.color.a, 2);
 			List<string> playing = new List<string> ();
 			Animation animation = o.GetComponentInChildren<Animation> ();
 			if (animation != null)

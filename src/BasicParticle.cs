@@ -74,6 +74,7 @@ public class BasicParticle : MonoBehaviour
 		// Restores the rates captured in Start and the starting color, rotation and scale, so a
 		// reused particle begins fresh.
 		CopyFrom(initialValues);
+		rotation = 0;
 		meshRenderer.material.color = initialColor;
 		transform.localRotation = initialRotation;
 		transform.localScale = initialScale;
@@ -122,7 +123,8 @@ public class BasicParticle : MonoBehaviour
 		transform.localScale += scaleVelocity * deltaTime;
 		scaleVelocity *= (1 - scaleVelocityDamping * deltaTime);
 		
-		// Alpha starts at 1, so fadeVelocity 0.5 empties it in two seconds before damping.
+		// Alpha starts at 1, so fadeVelocity 0.5 empties it in two seconds before damping. It is
+		// written to the material's color below, so the particle fades out.
 		particleAlpha -= fadeVelocity * deltaTime;
 		if(particleAlpha <= 0)
 		{
@@ -132,6 +134,9 @@ public class BasicParticle : MonoBehaviour
 			print ("DEAD PARTICLE " + transform.name);
 			transform.position = new Vector3(1000,0,0);
 		}
+		Color fadeColor = meshRenderer.material.color;
+		fadeColor.a = particleAlpha;
+		meshRenderer.material.color = fadeColor;
 		fadeVelocity *= (1 - fadeVelocityDamping * deltaTime);
 	}
 }

@@ -46,8 +46,8 @@ public class OCPlayerAnimation : MonoBehaviour
 				state.speed = controller.GetSpeed() / 2.0f;
 			}
 		
-			// Checked after run, so any hang time switches to fly.
-			if(controller.GetHangTime() > 0.0f)
+			// Checked after run, so a hang time past hangTimeUntilFallingAnimation switches to fly.
+			if(controller.GetHangTime() > hangTimeUntilFallingAnimation)
 				animation.CrossFade("fly");
 		}
 	}

@@ -92,6 +92,8 @@ public class PugilStickTests
 		Assert.True (Playing (Foe, "takeHitRightBody01"));
 		Assert.Contains ("numbersTexture", Play.Screen ());
 		Assert.Contains (Play.printed, l => l.StartsWith ("sound sound_hit_damage"));
+		// the hit's spark is fading out
+		Assert.InRange (GameObject.Find ("Player").transform.Find ("Hit Particles/Hit Particles 1").renderer.material.color.a, 0.5f, 0.95f);
 		// right side up: a low left swing, one side apart, half
 		Play.Do ("tilt 0 0.5 0", "wait 0.2");
 		Hit (100);
