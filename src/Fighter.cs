@@ -335,9 +335,12 @@ public class Fighter : MonoBehaviour {
 		// If pause is requested, don't do anything at all.
 		if (Time.timeScale == 0) return;
 		
-		// A combo with zero amount would deal no power damage, so it is dropped before any power
-		// press can be handled.
-		if (comboActionAvailable != null && comboActionAvailable.amount == 0) comboActionAvailable = null;
+		// A combo with zero amount would deal no power damage, so it is dropped, with its power
+		// buttons and any press on them, before any power press can be handled.
+		if (comboActionAvailable != null && comboActionAvailable.amount == 0) {
+			comboActionAvailable = null;
+			powerLeftButton.enabled = powerRightButton.enabled = powerLeftButton.pressed = powerRightButton.pressed = false;
+		}
 		
 		if (isPlayer) {
 			stickTilt = -keepLevelWithTilt.GetAverageAccelerationYs();
@@ -482,9 +485,9 @@ public class Fighter : MonoBehaviour {
 					// number and reaction.
 					currentAction = GetAttackActionFromStickOrientation(currentAction == Action.PowerAttack);
 					powerLeftButton.pressed = powerRightButton.pressed = false;
-					// comboActionAvailable must be non-null here. It is only cleared at the start
-					// of Update when amount is 0, or by BreakCombo, for example when the opponent
-					// blocks. Damage is amount times multiplier, then scaled by CalculateDamage.
+					// comboActionAvailable is non-null here: wherever it is cleared, the power
+					// presses are dropped too, so no power attack starts without it. Damage is amount
+					// times multiplier, then scaled by CalculateDamage.
 					opponent.TakeDamage(CalculateDamage(comboActionAvailable.amount * comboActionAvailable.multiplier), currentAction);
 					comboActionAvailable = lastComboAction = null;
 					powerLeftButton.enabled = powerRightButton.enabled = false;
@@ -844,7 +847,7 @@ public class Fighter : MonoBehaviour {
 	private void BreakCombo() {
 		combo.Clear();
 		lastComboAction = comboActionAvailable = null;
-		powerLeftButton.enabled = powerRightButton.enabled = false;
+		powerLeftButton.enabled = powerRightButton.enabled = powerLeftButton.pressed = powerRightButton.pressed = false;
 	}
 
 	private bool ActionsAreEquivalent(Action a, Action b) {
@@ -938,7 +941,7 @@ public class Fighter : MonoBehaviour {
 					// When the last Combo Action can't be fulfilled, reset the combo.
 					if (currentComboAction == comboActions[comboActions.Length - 1]) {
 						comboActionAvailable = null;
-						powerLeftButton.enabled = powerRightButton.enabled = false;
+						powerLeftButton.enabled = powerRightButton.enabled = powerLeftButton.pressed = powerRightButton.pressed = false;
 					}
 				}
 				break;
@@ -1026,8 +1029,10 @@ public class Fighter : MonoBehaviour {
 		  case AIStickBehavior.MatchOpponentWhenNotAttacking:
 		  	switch (state) {
 		  	  case State.Attacking:
+				// A level opponent gets one side picked at random, kept until the target is set otherwise.
 				if (opponent.stickOrientation == StickOrientation.Level)
 		  	  	{
+					if (Mathf.Abs(aiTargetStickTilt) != 1)
 					if (Random.Range (0, 2) == 0) {
 		  	  			aiTargetStickTilt = 1;
 					} else {
@@ -1057,9 +1062,9 @@ public class Fighter : MonoBehaviour {
 		if (aiDelayTimer > 0) return;
 		aiDelayTimer = 0;
 	
-		// A new combo is picked unless the current one begins with a held action. If that first
-		// hold time is 0, a combo is picked every time the delay expires.
-		if (!(aiCurrentCombo != null && aiCurrentCombo.actions.Length > 0 && aiCurrentCombo.actions[0].holdButtonTime != 0)) {
+		// A new combo is picked once the current one has run all its steps (AdvanceAICombo then
+		// clears it) or a round begins.
+		if (aiCurrentCombo == null) {
 			bool validCombo;
 			// Retries until a combo is allowed for the opponent's current state. If every combo is
 			// excluded, this never terminates.

@@ -129,7 +129,8 @@ public class PugilStickTests
 		Assert.Contains ("[Triple Strike]", Play.Screen ());
 		double health = Health (1);
 		Assert.True (health < 100);
-		Play.Do ("wait 1");
+		// a power button held as the swing lands goes with the combo that the block breaks
+		Play.Do ("touch 40 400", "wait 1", "release");
 		Assert.True (Playing (Foe, "block01"));
 		Assert.Equal (health, Health (1));
 		Assert.Contains (Play.printed, l => l.StartsWith ("sound sound_hit_block"));
@@ -156,6 +157,21 @@ public class PugilStickTests
 			high = Math.Max (high, raise.normalizedTime);
 		}
 		Assert.True (low < -0.9f && high > 0.9f);
+		Assert.True (Health (0) < 100);
+	}
+
+	[Fact]
+	public void AComboWhoseFirstStepHoldsNoTimeRunsOnToItsLaterSteps ()
+	{
+		Play.Start ("PugilStick");
+		// the opponent blocks for half a second, then swings
+		Foe.aiCombos = new Fighter.AICombo[] { new Fighter.AICombo {
+			actions = new Fighter.AIAction[] { new Fighter.AIAction { action = Fighter.Action.None, holdButtonTime = 0 },
+				new Fighter.AIAction { action = Fighter.Action.Block, holdButtonTime = 0.5f },
+				new Fighter.AIAction { action = Fighter.Action.AttackLeft, holdButtonTime = 1.2f } },
+			weight = 1, dontPickIfOpponentIs = new Fighter.State [0] } };
+		Fight ();
+		Play.Do ("wait 3");
 		Assert.True (Health (0) < 100);
 	}
 
@@ -252,6 +268,12 @@ public class PugilStickTests
 		Hit (40, 400);
 		Assert.Equal (85, Health (1));
 		Assert.DoesNotContain ("Triple Strike", Play.Screen ());
+		// a swing that breaks the combo drops a power touch made with it: only the swing hits
+		Hit (100);
+		Hit (860);
+		Hit (100);
+		Play.Do ("touch 100 550", "touch 40 400", "wait 0.1", "release", "wait 2");
+		Assert.Equal (77, Health (1));
 	}
 
 	[Fact]
