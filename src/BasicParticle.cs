@@ -85,7 +85,7 @@ public class BasicParticle : MonoBehaviour
 	{
 		rotation = 0;
 		mainCamera = Camera.main;
-		meshRenderer = (MeshRenderer)gameObject.GetComponent(typeof(MeshRenderer));
+		meshRenderer = gameObject.GetComponent<MeshRenderer>();
 		// Snapshot of inspector values for Revert; Start must run before Revert is called or
 		// initialValues is null.
 		initialValues = new BasicParticle(this);

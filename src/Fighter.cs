@@ -305,7 +305,7 @@ public class Fighter : MonoBehaviour {
 		hitSourceLeft  = transform.Find("pugil_hero/PugilRanger03a [PugilRanger]/COB/spine1/spine2/spine3/shoulder_L/arm_L/forearm_L/wrist_L/hand_L/fingers_L");
 		hitSourceRight = transform.Find("pugil_hero/PugilRanger03a [PugilRanger]/COB/spine1/spine2/spine3/shoulder_R/arm_R/forearm_R/wrist_R/hand_R/fingers_R");
 		
-		soldierAnimation = (Animation)gameObject.GetComponentInChildren(typeof(Animation));
+		soldierAnimation = gameObject.GetComponentInChildren<Animation>();
 		currentAnimation = string.Empty;
 
 		raiseStickLeft  = soldierAnimation["raiseLeft01"];

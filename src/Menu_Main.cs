@@ -539,6 +539,6 @@ public class Menu_Main : MonoBehaviour {
 			(Screen.height)*(drawY / targetScreenHeight),
 			(Screen.width)*(partWidth / targetScreenWidth),
 			(Screen.height)*(partHeight / targetScreenHeight)),
-			texture,ToUVRect(new Rect((float)fromX,(float)(1024-fromY-partHeight),(float)partWidth,(float)partHeight)),0,0,0,0);
+			texture,ToUVRect(new Rect(fromX,1024-fromY-partHeight,partWidth,partHeight)),0,0,0,0);
 	}
 }	

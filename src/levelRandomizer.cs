@@ -534,7 +534,7 @@ public class LevelRandomizer : MonoBehaviour
 	public void Rerandomize()
 	{
 		// The hints play again after each rerandomize until the tutorial has been cleared once.
-		if ((int)tState < (int)TutorialState.Cleared) {
+		if (tState < TutorialState.Cleared) {
 			tState = TutorialState.None;
 		}
 		
@@ -598,7 +598,7 @@ public class LevelRandomizer : MonoBehaviour
 	/// 0.83984, 0.52344, 0.16016).
 	/// </summary>
 	private Rect ToUVRect(Rect pixelRect, int imageSize) {
-		float uvspaceRatio = 1.0f / (float)imageSize;
+		float uvspaceRatio = 1.0f / imageSize;
 		return new Rect(pixelRect.x * uvspaceRatio,
 		                pixelRect.y * uvspaceRatio,
 		                pixelRect.width * uvspaceRatio,
