@@ -524,8 +524,7 @@ public class Menu_Main : MonoBehaviour {
 	/// </summary>
 	private Rect ToUVRect(Rect pixelRect){
 		// Assume the target screen ratio is ...
-		Rect uvRect = new Rect(pixelRect.x * ratio, pixelRect.y * ratio, pixelRect.width * ratio, pixelRect.height * ratio);
-		return(uvRect);
+		return new Rect(pixelRect.x * ratio, pixelRect.y * ratio, pixelRect.width * ratio, pixelRect.height * ratio);
 	}
 	
 	/// <summary>

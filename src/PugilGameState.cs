@@ -369,8 +369,7 @@ public class PugilGameState : MonoBehaviour
 		if (!bragged)
 		{
 			// open facebook
-			string msg = "I just beat my opponent in " + TimeFormat (finalTime) + " in Army Ranger Challenge";
-			submitToFacebook (msg);
+			submitToFacebook ("I just beat my opponent in " + TimeFormat (finalTime) + " in Army Ranger Challenge");
 			bragged = true;
 		}
 	}

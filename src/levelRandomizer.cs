@@ -370,9 +370,6 @@ public class LevelRandomizer : MonoBehaviour
 	
 	void MakeTrees()
 	{		
-		Quaternion 	rot = new Quaternion();
-		rot.eulerAngles = new Vector3(0f, 270, 0f);
-		
 		randomTrees = new Transform[treeCount];
 				
 		for(int i = 0; i < treeCount; ++i)
@@ -443,9 +440,6 @@ public class LevelRandomizer : MonoBehaviour
 	
 	void MakeProps()
 	{		
-		Quaternion 	rot = new Quaternion();
-		rot.eulerAngles = new Vector3(0f, 180, 0f);
-		
 		randomProps = new Transform[propCount];
 		
 		for(int i = 0; i < propCount; ++i)
