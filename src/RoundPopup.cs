@@ -78,10 +78,10 @@ public class RoundPopup : MonoBehaviour
 		if (Event.current.type.Equals (EventType.Repaint))
 		{
 			// compute center and scale
-			float secondSize = Screen.height / 3 * statePercent;
+			float size = Screen.height / 3 * statePercent;
 			// The rect starts as a square centred on the screen and grows from zero size.
-			Rect roundOneSize = new Rect (Screen.width / 2 - secondSize / 2, Screen.height / 2 - secondSize / 2,
-				secondSize, secondSize);
+			Rect roundPos = new Rect (Screen.width / 2 - size / 2, Screen.height / 2 - size / 2,
+				size, size);
 			
 			// fade in and out of drawing color
 			if (statePercent < 0.25f)
@@ -95,35 +95,35 @@ public class RoundPopup : MonoBehaviour
 			switch (roundNumber)
 			{
 				case 2:
-					roundOneSize.width *= 4.5f;
+					roundPos.width *= 4.5f;
 					// Widening from the centre: shifting by half the square and then back by half
 					// the new width keeps the label centred.
-					roundOneSize.x += secondSize / 2.0f;
-					roundOneSize.x -= roundOneSize.width / 2.0f;
-					Graphics.DrawTexture (roundOneSize, roundNumbersTexture, new Rect (0, 220.0f / 256.0f, 0.6503906f, 36.0f / 256.0f), 0, 0, 0, 0, alphaFade);
+					roundPos.x += size / 2.0f;
+					roundPos.x -= roundPos.width / 2.0f;
+					Graphics.DrawTexture (roundPos, roundNumbersTexture, new Rect (0, 220.0f / 256.0f, 0.6503906f, 36.0f / 256.0f), 0, 0, 0, 0, alphaFade);
 					break;
 				case 3:
-					roundOneSize.width *= 4.5f;
-					roundOneSize.x += secondSize / 2.0f;
-					roundOneSize.x -= roundOneSize.width / 2.0f;
-					Graphics.DrawTexture (roundOneSize, roundNumbersTexture, new Rect (0, 184.0f / 256.0f, 0.6503906f, 36.0f / 256.0f), 0, 0, 0, 0, alphaFade);
+					roundPos.width *= 4.5f;
+					roundPos.x += size / 2.0f;
+					roundPos.x -= roundPos.width / 2.0f;
+					Graphics.DrawTexture (roundPos, roundNumbersTexture, new Rect (0, 184.0f / 256.0f, 0.6503906f, 36.0f / 256.0f), 0, 0, 0, 0, alphaFade);
 					break;
 				case 4:
-					roundOneSize.width *= 4.5f;
-					roundOneSize.x += secondSize / 2.0f;
-					roundOneSize.x -= roundOneSize.width / 2.0f;
-					Graphics.DrawTexture (roundOneSize, roundNumbersTexture, new Rect (0, 148.0f / 256.0f, 0.6503906f, 36.0f / 256.0f), 0, 0, 0, 0, alphaFade);
+					roundPos.width *= 4.5f;
+					roundPos.x += size / 2.0f;
+					roundPos.x -= roundPos.width / 2.0f;
+					Graphics.DrawTexture (roundPos, roundNumbersTexture, new Rect (0, 148.0f / 256.0f, 0.6503906f, 36.0f / 256.0f), 0, 0, 0, 0, alphaFade);
 					break;
 				case 5:
-					// x should be Screen.width / 2 - roundOneSize.width or so
+					// x should be Screen.width / 2 - roundPos.width or so
 					// y should be halfway to halfway-height
-					roundOneSize.width *= 4.0f;
-					roundOneSize.height *= 2.0f;
-					roundOneSize.x += secondSize / 2.0f;
-					roundOneSize.x -= roundOneSize.width / 2.0f;
+					roundPos.width *= 4.0f;
+					roundPos.height *= 2.0f;
+					roundPos.x += size / 2.0f;
+					roundPos.x -= roundPos.width / 2.0f;
 					// Round 5 is drawn double height, so y is centred again on the screen.
-					roundOneSize.y = Screen.height / 2 - roundOneSize.height / 2;
-					Graphics.DrawTexture (roundOneSize, roundNumbersTexture, new Rect (0, 84.0f / 256.0f, 0.5253906f, 65.0f / 256.0f), 0, 0, 0, 0, alphaFade);
+					roundPos.y = Screen.height / 2 - roundPos.height / 2;
+					Graphics.DrawTexture (roundPos, roundNumbersTexture, new Rect (0, 84.0f / 256.0f, 0.5253906f, 65.0f / 256.0f), 0, 0, 0, 0, alphaFade);
 					break;
 			}
 		}

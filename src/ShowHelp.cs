@@ -61,14 +61,14 @@ public class ShowHelp : MonoBehaviour
 		if (timer > 0.0f)
 		{
 			// compute center and scale
-			float secondSize = Screen.height / 3;
+			float helpHeight = Screen.height / 3;
 			// The help box is 2.5 times as wide as it is tall, placed two fifths of the way down
 			// the screen.
-			float secondSizew = secondSize * 2.5f;
-			Rect roundOneSize = new Rect (Screen.width / 2 - secondSizew / 2, Screen.height * 2 / 5 - secondSize / 2,
-					secondSizew, secondSize);		
+			float helpWidth = helpHeight * 2.5f;
+			Rect helpPos = new Rect (Screen.width / 2 - helpWidth / 2, Screen.height * 2 / 5 - helpHeight / 2,
+					helpWidth, helpHeight);		
 			
-			Graphics.DrawTexture (roundOneSize, helpTexture, new Rect (0, 23.5f / 256.0f, 151.0f / 256.0f, 60.0f / 256.0f), 0, 0, 0, 0, alphaFade);
+			Graphics.DrawTexture (helpPos, helpTexture, new Rect (0, 23.5f / 256.0f, 151.0f / 256.0f, 60.0f / 256.0f), 0, 0, 0, 0, alphaFade);
 		}
 	}
 	

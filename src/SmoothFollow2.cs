@@ -104,7 +104,7 @@ public class SmoothFollow2 : MonoBehaviour
 		transform.LookAt (adjustedTargetPos, target.right);
 		
 		// FALLING COORDS
-		Vector3 fallStart = floatyPoint;
+		Vector3 chuteFinal = floatyPoint;
 		Vector3 fallFinal = floatyPoint;
 		
 		// tweak values to make the falling view look better
@@ -126,30 +126,30 @@ public class SmoothFollow2 : MonoBehaviour
 		if (theJumper.IsFreeFall() == false)
 		{
 			// tweak values to make the chuting view look better
-			fallStart.y = fallStart.y + tweakHeightChute;
+			chuteFinal.y = chuteFinal.y + tweakHeightChute;
 			
 			// move up
 			tweak = transform.up;
 			tweak.Normalize();
 			tweak = Vector3.Scale (tweak, new Vector3(tweakUpChute, tweakUpChute, tweakUpChute));
-			fallStart += tweak;
+			chuteFinal += tweak;
 			
 			// zoom in
 			delta = target.position - transform.position;
 			delta.Normalize();
 			delta = Vector3.Scale (delta, new Vector3(tweakZoomChute, tweakZoomChute, tweakZoomChute));
-			fallStart += delta;
+			chuteFinal += delta;
 			
 			// LERP them
 			if (percentInTransition < 1.0f)
 			{
 				// The Lerp runs from the fall pose to the chute pose, so the camera slides
 				// smoothly as the chute opens.
-				transform.position = Vector3.Lerp(fallFinal, fallStart, percentInTransition);
+				transform.position = Vector3.Lerp(fallFinal, chuteFinal, percentInTransition);
 			}
 			else
 			{
-				transform.position = fallStart;
+				transform.position = chuteFinal;
 			}
 		}
 		else
